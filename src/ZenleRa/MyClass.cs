@@ -1,0 +1,9 @@
+namespace ZenleRa
+{
+    public class MyClass
+    {
+        public MyClass()
+        {
+        }
+    }
+}
