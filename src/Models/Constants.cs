@@ -17,10 +17,10 @@ namespace ZenleRa.Droid.Models
         public const string AUTHORIZATION_BASE_URL = "";
         public static int USER_ID;
 
-        public static string THUMBNAIL_VIDEO_URL = "http://img.youtube.com/vi/{0}/0.jpg";
+        public static string THUMBNAIL_VIDEO_URL = ToServer("http://img.youtube.com/vi/{0}/0.jpg");
 
         public static string VIDEO_URL = "https://www.youtube.com/watch?v=";
-        public static string VIDEO_DETAILS_URL = "https://www.googleapis.com/youtube/v3/videos?part=snippet%2CcontentDetails%2Cstatistics&id={0}&key=YOUR_YOUTUBE_API_KEY";
+        public static string VIDEO_DETAILS_URL = ToServer("https://www.googleapis.com/youtube/v3/videos?part=snippet%2CcontentDetails%2Cstatistics&id={0}&key=YOUR_YOUTUBE_API_KEY");
 
         const string YoutubeLinkRegex = "(?:.+?)?(?:\\/v\\/|watch\\/|\\?v=|\\&v=|youtu\\.be\\/|\\/v=|^youtu\\.be\\/)([a-zA-Z0-9_-]{11})+";
         static Regex regexExtractId = new Regex(YoutubeLinkRegex, RegexOptions.Compiled);
@@ -39,7 +39,14 @@ namespace ZenleRa.Droid.Models
             String baseUrl = string.Empty;
             baseUrl = "http://company-site.example/maths-mob/";
 
-            return baseUrl;
+            return ToServer(baseUrl);
+        }
+
+        // MATHS_GUIDE_SERVER, when set, sends each remote address to that server with the same path and query.
+        private static string ToServer(string url)
+        {
+            string server = Environment.GetEnvironmentVariable("MATHS_GUIDE_SERVER");
+            return string.IsNullOrEmpty(server) ? url : Regex.Replace(url, "^[a-z]+://[^/]+", server.TrimEnd('/'));
         }
     
  

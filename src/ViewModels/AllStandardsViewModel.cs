@@ -14,7 +14,6 @@ namespace ZenleRa.Droid.ViewModels
     using Android.Views;
     using Android.Widget;
     using Calligraphy;
-    using Dal.DAOs;
     using Newtonsoft.Json;
     using Dal.WebServiceProvider.Handlers;
     using Models;
