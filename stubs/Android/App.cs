@@ -167,7 +167,7 @@ namespace Android.App
         {
             Posted.RemoveAll(p => p.Id == id);
             Posted.Add((id, notification));
-            Device.Record($"notification {id} on {notification.ChannelId}: \"{notification.Title}\" \"{notification.Text}\"");
+            Device.Record($"notification {id} on {notification.ChannelId}, icon {Device.ResourceName("Drawable", notification.SmallIcon)}: \"{notification.Title}\" \"{notification.Text}\"");
         }
     }
 
