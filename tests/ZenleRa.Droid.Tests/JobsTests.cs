@@ -101,6 +101,7 @@ namespace ZenleRa.Droid.Tests
             var screen = Phone.Do("tap Notification");
 
             Assert.Contains("  [0]\n    PlayList ImageView image\n    title TextView \"Remainder Theorem\"\n    type TextView \"Duration : 15:32 \"", screen);
+            Assert.Contains("type TextView \"Duration : 9:00 \"", screen);
             Assert.Contains("  [4]\n", screen);
             Assert.Contains("-- opened: https://www.youtube.com/watch?v=P0lyn0mial1", Phone.Do("item notificationsRecyclerView 1"));
             Phone.Do("back");
@@ -124,16 +125,26 @@ namespace ZenleRa.Droid.Tests
         public void Without_network_each_list_shows_its_empty_message()
         {
             Phone.Launch();
+            Phone.Do("tap sub");
+            Phone.Do("item standardsRecyclerView 0");
             Phone.Do("network off");
             const string toast = "-- toast: Please check your internet connection and try again.";
 
-            var screen = Phone.Do("menu action_standards");
-            Assert.Contains("txtMessage TextView \"No Standards Available.\"", screen);
+            var screen = Phone.Do("item topicsRecyclerView 0");
+            Assert.Contains("txtMessage TextView \"No Video Available.\"", screen);
             Assert.Contains(toast, screen);
-            screen = Phone.Do("menu videos");
+            Phone.Do("back");
+            Phone.Do("back");
+            screen = Phone.Do("item standardsRecyclerView 0");
+            Assert.Contains("txtMessage TextView \"No Topics Available.\"", screen);
+            Assert.Contains(toast, screen);
+            screen = Phone.Do("menu menu_profile");
             Assert.Contains("text_Message TextView \"No Video Available.\"", screen);
             Assert.Contains(toast, screen);
-            Assert.Contains("txtMessage TextView \"No updates Available.\"", Phone.Do("tap Notification"));
+            screen = Phone.Do("tap sub");
+            Assert.Contains("txtMessage TextView \"No Standards Available.\"", screen);
+            Assert.Contains(toast, screen);
+            Assert.Contains("txtMessage TextView \"No updates Available.\"", Phone.Do("tap notification"));
         }
     }
 }
