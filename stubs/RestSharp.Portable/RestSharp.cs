@@ -1,7 +1,6 @@
 // Small working replacement of RestSharp.Portable and RestSharp.Portable.HttpClient: the members the app
 // calls, making real requests with System.Net.Http.HttpClient.
 using System;
-using System.Collections.Generic;
 using System.Net.Http;
 using System.Threading.Tasks;
 using RestSharp.Portable.Deserializers;
@@ -47,7 +46,6 @@ namespace RestSharp.Portable.HttpClient
     public class RestClient : IRestClient
     {
         readonly System.Net.Http.HttpClient client = new System.Net.Http.HttpClient();
-        readonly Dictionary<string, IDeserializer> handlers = new Dictionary<string, IDeserializer>();
         readonly string baseUrl;
 
         public RestClient(string baseUrl) { this.baseUrl = baseUrl; }
@@ -55,7 +53,8 @@ namespace RestSharp.Portable.HttpClient
         // When false, an answer with an error status throws, with the status code first in its message.
         public bool IgnoreResponseStatusCode { get; set; }
 
-        public void AddHandler(string contentType, IDeserializer deserializer) { handlers[contentType] = deserializer; }
+        // The app reads the answer's Content alone, so nothing is deserialized here.
+        public void AddHandler(string contentType, IDeserializer deserializer) { }
 
         public async Task<IRestResponse<T>> Execute<T>(IRestRequest request)
         {
