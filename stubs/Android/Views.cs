@@ -68,7 +68,7 @@ namespace Android.Views
             ["android.support.v7.widget.RecyclerView"] = c => new Android.Support.V7.Widget.RecyclerView(c),
             ["com.google.android.gms.ads.AdView"] = c => new Android.Gms.Ads.AdView(c),
         };
-        static readonly XNamespace AndroidNs = "http://schemas.android.com/apk/res/android";
+        internal static readonly XNamespace AndroidNs = "http://schemas.android.com/apk/res/android";
         readonly Context context;
 
         LayoutInflater(Context context) { this.context = context; }
@@ -90,12 +90,9 @@ namespace Android.Views
             if (!Tags.TryGetValue(element.Name.LocalName, out var make))
                 throw new InvalidOperationException("Unknown view tag in layout: " + element.Name.LocalName);
             var view = make(context);
-            var id = (string)element.Attribute(AndroidNs + "id");
-            if (id != null)
-            {
-                view.IdName = id.Substring(id.IndexOf('/') + 1);
+            view.IdName = IdName(element);
+            if (view.IdName != null)
                 view.Id = Device.ResourceId("Id", view.IdName);
-            }
             if (view is TextView text)
             {
                 text.Text = (string)element.Attribute(AndroidNs + "text");
@@ -103,6 +100,13 @@ namespace Android.Views
             }
             view.Children.AddRange(element.Elements().Select(Build));
             return view;
+        }
+
+        // The name in android:id="@+id/name", or null.
+        internal static string IdName(XElement element)
+        {
+            var id = (string)element.Attribute(AndroidNs + "id");
+            return id?.Substring(id.IndexOf('/') + 1);
         }
     }
 
@@ -126,15 +130,12 @@ namespace Android.Views
 
     public class MenuInflater : Java.Lang.Object
     {
-        static readonly XNamespace AndroidNs = "http://schemas.android.com/apk/res/android";
-
         public void Inflate(int menuRes, IMenu menu)
         {
             foreach (var item in Device.ResourceXml("Menu", menuRes, "menu").Elements("item"))
             {
-                var id = (string)item.Attribute(AndroidNs + "id");
-                var name = id.Substring(id.IndexOf('/') + 1);
-                ((Menu)menu).Items.Add(new MenuItem { ItemId = Device.ResourceId("Id", name), IdName = name, Title = (string)item.Attribute(AndroidNs + "title") });
+                var name = LayoutInflater.IdName(item);
+                ((Menu)menu).Items.Add(new MenuItem { ItemId = Device.ResourceId("Id", name), IdName = name, Title = (string)item.Attribute(LayoutInflater.AndroidNs + "title") });
             }
         }
     }
