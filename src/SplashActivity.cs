@@ -40,6 +40,7 @@ namespace ZenleRa.Droid
             
             CreateNotificationChannel();
             StartActivity(typeof(UserVideosViewModel));
+            Finish();
         }
 
         private void CreateNotificationChannel()

@@ -154,13 +154,8 @@ namespace ZenleRa.Droid.ViewModels
             string result = string.Empty;
             if (!String.IsNullOrEmpty(durationString))
             {
-                result = durationString.ToLower().Replace("pt", string.Empty).ToString();
-                result = result.Replace("m", ":");
-                result = result.Replace("s", string.Empty);
-                if (!string.IsNullOrEmpty(result) && result[result.Length - 1] == ':')
-                {
-                    result = result + "00";
-                }
+                TimeSpan duration = System.Xml.XmlConvert.ToTimeSpan(durationString);
+                result = duration.TotalHours >= 1 ? (int)duration.TotalHours + duration.ToString("\\:mm\\:ss") : duration.ToString("m\\:ss");
             }
             return result;
         }

@@ -270,14 +270,8 @@ namespace ZenleRa.Droid.ViewModels
             string remString = string.Empty;
             if (!string.IsNullOrEmpty(durationString))
             {
-                remString = durationString.ToLower().Replace("pt", string.Empty);
-                remString = remString.Replace("m", ":");
-                remString = remString.Replace("s", string.Empty);
-
-                if (!string.IsNullOrEmpty(remString) && remString[remString.Length - 1] == ':')
-                {
-                    remString = remString + "00";
-                }
+                TimeSpan duration = System.Xml.XmlConvert.ToTimeSpan(durationString);
+                remString = duration.TotalHours >= 1 ? (int)duration.TotalHours + duration.ToString("\\:mm\\:ss") : duration.ToString("m\\:ss");
             }
 
             return remString;

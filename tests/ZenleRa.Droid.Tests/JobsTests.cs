@@ -83,6 +83,7 @@ namespace ZenleRa.Droid.Tests
 
             Assert.Contains("standardLbl TextView \" Fractions\"", screen);
             Assert.Contains("playlistImage ImageView image\n    playlistTitle TextView \"Adding Fractions\"\n    playlistDuration TextView \"Duration : 4:13 \"", screen);
+            Assert.Contains("playlistDuration TextView \"Duration : 7:05 \"", screen);
             Assert.Contains("-- interstitial ad shown", screen);
             Assert.Contains("-- opened: https://www.youtube.com/watch?v=Fr4ctIons01", Phone.Do("item playlistRecyclerView 0"));
             Assert.Contains("-- interstitial ad shown", Phone.Do("back"));
@@ -102,6 +103,7 @@ namespace ZenleRa.Droid.Tests
 
             Assert.Contains("  [0]\n    PlayList ImageView image\n    title TextView \"Remainder Theorem\"\n    type TextView \"Duration : 15:32 \"", screen);
             Assert.Contains("type TextView \"Duration : 9:00 \"", screen);
+            Assert.Contains("type TextView \"Duration : 1:02:05 \"", screen);
             Assert.Contains("  [4]\n", screen);
             Assert.Contains("-- opened: https://www.youtube.com/watch?v=P0lyn0mial1", Phone.Do("item notificationsRecyclerView 1"));
             Phone.Do("back");

@@ -1,5 +1,6 @@
 using RestSharp.Portable;
 using Xunit;
+using ZenleRa.Droid.Dal.Session;
 using ZenleRa.Droid.Dal.WebServiceProvider.Dto;
 using ZenleRa.Droid.Dal.WebServiceProvider.Handlers;
 using ZenleRa.Droid.Models;
@@ -37,6 +38,8 @@ namespace ZenleRa.Droid.Tests
             Phone.Do("menu videos");
 
             Assert.Equal(new[] { "tok-9" }, StubServer.Tokens.Skip(before));
+            SessionHandler.Instance.setIsLoggedIn(true);
+            Assert.True(SessionHandler.Instance.GetIsLoggedIn());
         }
 
         [Fact]
@@ -62,6 +65,7 @@ namespace ZenleRa.Droid.Tests
             Assert.False(succeeded);
             Assert.Equal(2, errors.Count);
             Assert.Equal("Sorry! Something went wrong.", errors[0].Message);
+            Assert.StartsWith("Connection refused", errors[1].Message);
         }
     }
 }

@@ -85,6 +85,7 @@ namespace ZenleRa.Droid.Dal.Session
         public void setIsLoggedIn(bool isLoggedIn)
         {
             Editor.PutBoolean(IS_LOGGED_IN_KEY, isLoggedIn);
+            Editor.Apply();
         }
 
         public string GetNotificationID()

@@ -29,8 +29,9 @@ namespace ZenleRa.Droid.Models.Adapters
             myHolder.Title.Text = _playlists[position].Title;
             myHolder.Duration.Text = "Duration : "+_playlists[position].Durations+" "; 
 
+            myHolder.ImageView.SetImageBitmap(null);
             Bitmap bitmap = await GetImageBitmapFromUrlAsync(_playlists[position].ImageUrl);
-            if (bitmap != null)
+            if (bitmap != null && myHolder.LayoutPosition == position)
             {
                 myHolder.ImageView.SetImageBitmap(bitmap);
             }

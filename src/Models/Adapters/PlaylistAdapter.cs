@@ -28,9 +28,10 @@ namespace ZenleRa.Droid.Models.Adapters
             MyViewHolder h = holder as MyViewHolder;
             h.Title.Text = _playlists[position].Title;
             h.Duration.Text = "Duration : " + _playlists[position].Durations + " ";
+            h.ImageView.SetImageBitmap(null);
             Bitmap imageBitmap = await GetImageBitmapFromUrlAsync(_playlists[position].ImageUrl);
 
-            if (imageBitmap != null)
+            if (imageBitmap != null && h.LayoutPosition == position)
             {
                 h.ImageView.SetImageBitmap(imageBitmap);
             }

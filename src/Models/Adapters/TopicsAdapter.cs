@@ -28,8 +28,10 @@ namespace ZenleRa.Droid.Models.Adapters
             MyViewHolder h = holder as MyViewHolder;
             h.TopicName.Text = _topics[position].topic;
             h.VideosCount.Text = "Videos - " + _topics[position].count;
+            h.ImageView.SetImageBitmap(null);
             Bitmap imageBitmap = await GetImageBitmapFromUrlAsync(_topics[position].img);
-            h.ImageView.SetImageBitmap(imageBitmap);
+            if (h.LayoutPosition == position)
+                h.ImageView.SetImageBitmap(imageBitmap);
         }
 
         void OnClick(int position)

@@ -27,8 +27,10 @@ namespace ZenleRa.Droid.Models.Adapters
         {
             MyViewHolder h = holder as MyViewHolder;
             string imageUrl = string.Format(Constants.THUMBNAIL_VIDEO_URL, _videoUrls[position].video);
+            h.ImageView.SetImageBitmap(null);
             Bitmap imageBitmap = await GetImageBitmapFromUrlAsync(imageUrl);
-            h.ImageView.SetImageBitmap(imageBitmap);
+            if (h.LayoutPosition == position)
+                h.ImageView.SetImageBitmap(imageBitmap);
         }
 
         void OnClick(int position)

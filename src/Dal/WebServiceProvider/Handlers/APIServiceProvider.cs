@@ -64,8 +64,7 @@ namespace ZenleRa.Droid.Dal.WebServiceProvider.Handlers
                 {
                     if (ex.Message != null)
                     {
-                        Int32.TryParse(ex.Message.Substring(0, 3), out statusCode);
-                        statusMessage = ex.Message.Substring(3);
+                        statusMessage = ex.Message.Length >= 3 && Int32.TryParse(ex.Message.Substring(0, 3), out statusCode) ? ex.Message.Substring(3) : ex.Message;
                     }
                     errorCallback?.Invoke(new ResponseBase { StatusCode = statusCode, Message = statusMessage });
                 }
