@@ -35,6 +35,11 @@ namespace ZenleRa.Droid.Services
                 Log.Debug("Notification Message Title: ", title);
                 Log.Debug("Notification Message Video: ", url);
             }
+            else if (message.GetNotification() != null)
+            {
+                title = message.GetNotification().Title;
+                body = message.GetNotification().Body;
+            }
 
             SendNotification(body, title, url);
         }

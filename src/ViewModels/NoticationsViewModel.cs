@@ -227,7 +227,7 @@ namespace ZenleRa.Droid.ViewModels
         {
             try
             {
-                Intent intent = new Intent(Intent.ActionView, Android.Net.Uri.Parse(id));
+                Intent intent = new Intent(Intent.ActionView, Android.Net.Uri.Parse("vnd.youtube:" + id));
                 Intent browserIntent = new Intent(Intent.ActionView, Android.Net.Uri.Parse(url + id));
                 try
                 {

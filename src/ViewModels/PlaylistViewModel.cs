@@ -323,7 +323,7 @@ namespace ZenleRa.Droid.ViewModels
         {
             try
             {
-                var appIntent = new Intent(Intent.ActionView, Android.Net.Uri.Parse(id));
+                var appIntent = new Intent(Intent.ActionView, Android.Net.Uri.Parse("vnd.youtube:" + id));
                 var webIntent = new Intent(Intent.ActionView, Android.Net.Uri.Parse(url + id));
                 try
                 {

@@ -73,6 +73,14 @@ namespace Firebase.Messaging
 
         public string From => null;
         public IDictionary<string, string> Data { get; }
+        // The device hands on data messages alone: none carries a notification payload.
+        public Notification GetNotification() => null;
+
+        public class Notification : Java.Lang.Object
+        {
+            public string Title { get; }
+            public string Body { get; }
+        }
 
         // A Java map: a missing key reads as null.
         class DataMap : Dictionary<string, string>, IDictionary<string, string>
