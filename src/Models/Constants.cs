@@ -36,10 +36,7 @@ namespace ZenleRa.Droid.Models
 
         private static string GetBaseUrl()
         {
-            String baseUrl = string.Empty;
-            baseUrl = "http://company-site.example/maths-mob/";
-
-            return ToServer(baseUrl);
+            return ToServer("http://company-site.example/maths-mob/");
         }
 
         // MATHS_GUIDE_SERVER, when set, sends each remote address to that server with the same path and query.
@@ -62,7 +59,7 @@ namespace ZenleRa.Droid.Models
 
                 if (validAuthorities.Contains(urlAuthority))
                 {
-                    Match regexMatch = regexExtractId.Match(videoUrlTmp.ToString());
+                    Match regexMatch = regexExtractId.Match(videoUrlTmp);
                     if (regexMatch.Success)
                     {
                         videoId =  string.Format(THUMBNAIL_VIDEO_URL, regexMatch.Groups[1].Value);

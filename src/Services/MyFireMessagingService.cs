@@ -66,18 +66,18 @@ namespace ZenleRa.Droid.Services
 
                 var notificationManager = NotificationManager.FromContext(this);
 
-                if((int)Build.VERSION.SdkInt >= 26)
+                if(Build.VERSION.SdkInt >= BuildVersionCodes.O)
                 {
-                    string channelId1 = ApplicationContext.PackageName;
-                    NotificationChannel channel = notificationManager.GetNotificationChannel(channelId1);
+                    string channelId = ApplicationContext.PackageName;
+                    NotificationChannel channel = notificationManager.GetNotificationChannel(channelId);
                     if (channel == null)
                     {
-                        channel = new NotificationChannel(channelId1, channelId1, NotificationImportance.Default) { };
+                        channel = new NotificationChannel(channelId, channelId, NotificationImportance.Default) { };
                         channel.LockscreenVisibility = NotificationVisibility.Public;
                         notificationManager.CreateNotificationChannel(channel);
                     }
                     channel.Dispose();
-                    notificationBuilder = notificationBuilder.SetChannelId(channelId1);
+                    notificationBuilder = notificationBuilder.SetChannelId(channelId);
                 }
 
                 notificationManager.Notify(MyFireMessagingService.NOTIFICATION_ID, notificationBuilder.Build());

@@ -301,8 +301,6 @@ namespace ZenleRa.Droid.ViewModels
 
                    response =>
                    {
-                       var x = response.StatusCode;
-
                    },
                    errorResponse =>
                    {

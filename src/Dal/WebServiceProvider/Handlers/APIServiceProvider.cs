@@ -25,7 +25,7 @@ namespace ZenleRa.Droid.Dal.WebServiceProvider.Handlers
                         client.AddHandler("text/plain", new JsonDeserializer());
                         response = await client.Execute<T>(request);
 
-                        if (IsJson(response?.Content?.ToString()))
+                        if (IsJson(response?.Content))
                         {
                             T responseModel = JsonConvert.DeserializeObject<T>(response.Content);
                             successCallback?.Invoke(responseModel);                   
@@ -52,7 +52,7 @@ namespace ZenleRa.Droid.Dal.WebServiceProvider.Handlers
                 {
                     if (response != null)
                     {
-                        var errorObj = JsonConvert.DeserializeObject<LoginError>(response.Content.ToString());
+                        var errorObj = JsonConvert.DeserializeObject<LoginError>(response.Content);
                         errorCallback?.Invoke(new ResponseBase { StatusCode = statusCode, Message = errorObj.ErrorDescription });
                     }
                     else
