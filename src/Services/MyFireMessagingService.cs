@@ -21,7 +21,7 @@ namespace ZenleRa.Droid.Services
         {
             base.OnMessageReceived(message);
             Log.Debug("From: ", message.From);
-            string url = null;
+            string videoId = null;
             string title = null;
             string body = null;
             if (message.Data.Count > 0)
@@ -29,11 +29,11 @@ namespace ZenleRa.Droid.Services
                 Log.Debug("Data", "Message data payload: " + message.Data);
                 title = message.Data["title"]; 
                 body = message.Data["body"];
-                url = message.Data["videoId"];
+                videoId = message.Data["videoId"];
 
                 Log.Debug("Notification Message Body: ", body);
                 Log.Debug("Notification Message Title: ", title);
-                Log.Debug("Notification Message Video: ", url);
+                Log.Debug("Notification Message Video: ", videoId);
             }
             else if (message.GetNotification() != null)
             {
@@ -41,7 +41,7 @@ namespace ZenleRa.Droid.Services
                 body = message.GetNotification().Body;
             }
 
-            SendNotification(body, title, url);
+            SendNotification(body, title, videoId);
         }
 
         void SendNotification(string messageBody, string title, string videoId)

@@ -184,10 +184,10 @@ namespace ZenleRa.Droid.ViewModels
             }
         }
 
-        public void OnItemClicked(Standard url, int position)
+        public void OnItemClicked(Standard standard, int position)
         {
              var intent = new Intent(this, typeof(TopicsViewModel));
-            intent.PutExtra("Standard", JsonConvert.SerializeObject(url));
+            intent.PutExtra("Standard", JsonConvert.SerializeObject(standard));
             StartActivity(intent);
         }
 

@@ -22,10 +22,10 @@ namespace ZenleRa.Droid.ViewModels
             SetContentView(GetLayoutId());
 
             mAdView = FindViewById<AdView>(Resource.Id.adView);
-            ShowAdd();
+            ShowAd();
         }
 
-        public void ShowAdd(){
+        public void ShowAd(){
             try
             {
                 if (mAdView != null)

@@ -191,11 +191,11 @@ namespace ZenleRa.Droid.ViewModels
             return listVideo;
         }
 
-        public void OnItemClicked(PlayListModel url, int position)
+        public void OnItemClicked(PlayListModel playListModel, int position)
         {
             try
             {
-                OpenYouTubeApp(Constants.VIDEO_URL, url.VideoId, this);
+                OpenYouTubeApp(Constants.VIDEO_URL, playListModel.VideoId, this);
             }
             catch(Exception)
             {

@@ -179,11 +179,11 @@ namespace ZenleRa.Droid.ViewModels
             var screen = new Intent(this, typeof(HomeViewModel));
             StartActivity(screen);
         }
-        public void OnItemClicked(PopularVideo url, int position)
+        public void OnItemClicked(PopularVideo video, int position)
         {
             try
             {
-                OpenYouTubeApp(Constants.VIDEO_URL, url.video, this);
+                OpenYouTubeApp(Constants.VIDEO_URL, video.video, this);
             }
             catch (System.Exception)
             {

@@ -18,10 +18,10 @@ namespace ZenleRa.Droid.Models.Adapters
         NotificationAdapter.VideoListener _listener;
 
 
-        public NotificationAdapter(List<PlayListModel> urls, NotificationAdapter.VideoListener listener)
+        public NotificationAdapter(List<PlayListModel> playlists, NotificationAdapter.VideoListener listener)
         {
             _listener = listener;
-            _playlists = urls;
+            _playlists = playlists;
         }
         public async override void OnBindViewHolder(RecyclerView.ViewHolder holder, int position)
         {

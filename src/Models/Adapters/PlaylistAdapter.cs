@@ -17,10 +17,10 @@ namespace ZenleRa.Droid.Models.Adapters
         public event EventHandler<int> ItemClick;
         VideoListener _listener;
 
-        public PlaylistAdapter(List<PlayListModel> urls, VideoListener listener)
+        public PlaylistAdapter(List<PlayListModel> playlists, VideoListener listener)
         {
             _listener = listener;
-            _playlists = urls;
+            _playlists = playlists;
         }
 
         public override async void OnBindViewHolder(RecyclerView.ViewHolder holder, int position)

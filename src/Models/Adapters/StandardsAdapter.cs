@@ -13,27 +13,27 @@ namespace ZenleRa.Droid.Models.Adapters
 {
     public class StandardsAdapter : RecyclerView.Adapter
     {
-        readonly List<Standard> _standardsUrls;
+        readonly List<Standard> _standards;
         public event EventHandler<int> ItemClick;
         VideoListener _listener;
 
-        public StandardsAdapter(List<Standard> urls, VideoListener listener)
+        public StandardsAdapter(List<Standard> standards, VideoListener listener)
         {
             _listener = listener;
-            _standardsUrls = urls;
+            _standards = standards;
         }
 
         public override  void OnBindViewHolder(RecyclerView.ViewHolder holder, int position)
         {
             MyViewHolder h = holder as MyViewHolder;
-            h.Standard.Text = _standardsUrls[position].title;
-            h.TopicsCount.Text = "Topics - " + _standardsUrls[position].count;
+            h.Standard.Text = _standards[position].title;
+            h.TopicsCount.Text = "Topics - " + _standards[position].count;
         }
 
         void OnClick(int position)
         {
             ItemClick?.Invoke(this, position);
-            _listener.OnItemClicked(_standardsUrls[position], position);
+            _listener.OnItemClicked(_standards[position], position);
         }
 
         private async Task<Bitmap> GetImageBitmapFromUrlAsync(string url)
@@ -64,7 +64,7 @@ namespace ZenleRa.Droid.Models.Adapters
             return vh;
         }
 
-        public override int ItemCount => _standardsUrls != null ? _standardsUrls.Count : 0;
+        public override int ItemCount => _standards != null ? _standards.Count : 0;
 
         public class MyViewHolder : RecyclerView.ViewHolder
         {
@@ -85,7 +85,7 @@ namespace ZenleRa.Droid.Models.Adapters
 
         public interface VideoListener
         {
-            void OnItemClicked(Standard url, int position);
+            void OnItemClicked(Standard standard, int position);
         }
     }
 }

@@ -17,10 +17,10 @@ namespace ZenleRa.Droid.Models.Adapters
         public event EventHandler<int> ItemClick;
         VideoListener _listener;
 
-        public TopicsAdapter(List<Topic> urls, VideoListener listener)
+        public TopicsAdapter(List<Topic> topics, VideoListener listener)
         {
             _listener = listener;
-            _topics = urls;
+            _topics = topics;
         }
 
         public override async void  OnBindViewHolder(RecyclerView.ViewHolder holder, int position)

@@ -13,20 +13,20 @@ namespace ZenleRa.Droid.Models.Adapters
 {
     public class UserVideosAdapter : RecyclerView.Adapter
     {
-        readonly List<PopularVideo> _videoUrls;
+        readonly List<PopularVideo> _videos;
         public event EventHandler<int> ItemClick;
         VideoListener _listener;
 
-        public UserVideosAdapter(List<PopularVideo> urls, VideoListener listener)
+        public UserVideosAdapter(List<PopularVideo> videos, VideoListener listener)
         {
             _listener = listener;
-            _videoUrls = urls;
+            _videos = videos;
         }
 
         public override async void OnBindViewHolder(RecyclerView.ViewHolder holder, int position)
         {
             MyViewHolder h = holder as MyViewHolder;
-            string imageUrl = string.Format(Constants.THUMBNAIL_VIDEO_URL, _videoUrls[position].video);
+            string imageUrl = string.Format(Constants.THUMBNAIL_VIDEO_URL, _videos[position].video);
             h.ImageView.SetImageBitmap(null);
             Bitmap imageBitmap = await GetImageBitmapFromUrlAsync(imageUrl);
             if (h.LayoutPosition == position)
@@ -36,7 +36,7 @@ namespace ZenleRa.Droid.Models.Adapters
         void OnClick(int position)
         {
             ItemClick?.Invoke(this, position);
-            _listener.OnItemClicked(_videoUrls[position], position);
+            _listener.OnItemClicked(_videos[position], position);
         }
 
         private async Task<Bitmap> GetImageBitmapFromUrlAsync(string url)
@@ -67,7 +67,7 @@ namespace ZenleRa.Droid.Models.Adapters
             return vh;
         }
 
-        public override int ItemCount => _videoUrls != null ? _videoUrls.Count : 0;
+        public override int ItemCount => _videos != null ? _videos.Count : 0;
 
         public class MyViewHolder : RecyclerView.ViewHolder
         {
@@ -82,7 +82,7 @@ namespace ZenleRa.Droid.Models.Adapters
 
         public interface VideoListener
         {
-            void OnItemClicked(PopularVideo url, int position);
+            void OnItemClicked(PopularVideo video, int position);
         }
     }
 }
